@@ -64,6 +64,7 @@ public class LevelManager : MonoBehaviour
 
     void SpawnEnemies(int layoutIndex)
     {
+        enemySpawnPoints.Clear();
         for (int i = 0; i < enemySpawnPointsLayouts[layoutIndex].transform.childCount; i++)
         {
             Transform child = enemySpawnPointsLayouts[layoutIndex].transform.GetChild(i);
