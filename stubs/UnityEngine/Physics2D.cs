@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        internal float angularVelocity, rotation;
+        internal float angularVelocity;
 
         // Mass is 1, so an impulse adds the force to the velocity.
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
@@ -56,7 +56,6 @@ namespace UnityEngine
             {
                 before[body] = body.transform.position;
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
-                body.rotation += body.angularVelocity * Time.deltaTime;
             }
             List<Collider2D> colliders = live.OfType<Collider2D>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
