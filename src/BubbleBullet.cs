@@ -69,6 +69,7 @@ public class BubbleBullet : BulletBase
     {
         renderer.enabled = false;
         rb.Sleep();
+        GetComponent<Collider2D>().enabled = false; // the hidden shot hits nothing more
         particles.Play();
         AudioHelper.PlaySourcePitched(popSRC, 0.8f, 1.1f);
 

@@ -52,6 +52,7 @@ public class EnemyProjectile : BulletBase
     {
         renderer.enabled = false;
         rb.Sleep();
+        GetComponent<Collider2D>().enabled = false; // the hidden shot hits nothing more
         particles.Play();
 
         // This wait needs to last at least as long as the particle effect.

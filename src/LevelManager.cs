@@ -70,9 +70,9 @@ public class LevelManager : MonoBehaviour
             Transform child = enemySpawnPointsLayouts[layoutIndex].transform.GetChild(i);
             enemySpawnPoints.Add(child.gameObject); // every child of the layout is an enemySpawnPoint we add to our list
         }
-        // One enemy comes from each spawn point, so this count is also the number of deaths needed
-        // to win.
-        spawnedEnemyCount = enemySpawnPoints.Count;
+        // One enemy comes from each spawn point; enemies still alive from an earlier layout stay
+        // counted, so this count is the number of deaths needed to win.
+        spawnedEnemyCount += enemySpawnPoints.Count;
 
         foreach (GameObject en in enemySpawnPoints)
         {
@@ -85,7 +85,7 @@ public class LevelManager : MonoBehaviour
     {
         // Every Enemy subscribes here in Start, so each death lowers the count once.
         spawnedEnemyCount--; // every time an enemy dies the count goes down
-        if (spawnedEnemyCount <= 0) // if all enemies are dead
+        if (spawnedEnemyCount <= 0 && PlayerFSM.instance.HP > 0) // if all enemies are dead and the player lives
         {
             WinLevel();
         }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,6 +32,7 @@ public class GameTests
     static int GermsLeft => Field<int>(LevelManager.instance, "spawnedEnemyCount");
     static GameObject Germ(string type) => Germs.First(g => g.name == type + "(Clone)");
     static float Hp(GameObject germ) => Field<float>(germ.GetComponent<Enemy>(), "HP");
+    static GameObject Live(string name) => ((List<GameObject>)typeof(Engine).GetField("objects", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).First(o => o.name == name);
     static int Count(string screen, string text) => screen.Split('\n').Count(line => line.StartsWith(text));
 
     // Plays new games until the arena's germs suit the test.
@@ -122,7 +124,7 @@ public class GameTests
             Type("1 G");
             List<Vector3> points = ShownSpawnPoints();
             Assert.Equal(before + 3, Spawned.Count);
-            Assert.Equal(3, GermsLeft);
+            Assert.Equal(Germs.Count, GermsLeft);
             Assert.All(Spawned.Skip(before), g => Assert.Contains(points, p => Near(g.transform.position, p)));
         }
     }
@@ -170,6 +172,13 @@ public class GameTests
         Assert.Equal(4, Hp(virus));
         Assert.Contains("particles VirusHurt", screen);
         Assert.Contains("sound BubblePop", screen);
+        // Another germ passing the popped bubble's spot is not hurt.
+        GameObject other = Germs.First(g => g != virus);
+        (float otherHp, Vector3 was) = (Hp(other), other.transform.position);
+        other.transform.position = Live("BubbleBullet(Clone)").transform.position;
+        Type("1");
+        Assert.Equal(otherHp, Hp(other));
+        other.transform.position = was;
         screen = Type("60 RightArrow");
         Assert.True(virus == null);
         Assert.Equal(2, GermsLeft);
@@ -219,10 +228,14 @@ public class GameTests
         string screen = Type("10");
         Assert.Contains("sound VirusShoot", screen);
         Assert.Contains("EnemyProjectile(Clone)", screen);
+        GameObject shot = Live("EnemyProjectile(Clone)");
         Player.transform.position = new Vector3(-7.5f, -4.5f, 0);
         screen = Type("80");
         Assert.Contains("particles ProjectileParticles", screen);
         Assert.DoesNotContain("EnemyProjectile(Clone)", screen);
+        // Walking onto the spot where it popped does no harm.
+        Player.transform.position = shot.transform.position;
+        Type("1");
         Assert.Equal(3, Player.HP);
         Player.transform.position = new Vector3(0, 0, 0);
         Type("60");
@@ -292,6 +305,12 @@ public class GameTests
         Assert.StartsWith("== Shop, cursor None", Type("1"));
         Assert.Equal(2, Stats.playerHP);
         Assert.Contains("Background1 ", Type("click Item0", "50"));
+        // The last germ dying while the player lies dead wins nothing.
+        Die();
+        Type("1");
+        foreach (GameObject germ in Germs) germ.GetComponent<Enemy>().TakeDamage(99);
+        Assert.Contains("GameOverMenu", Type("51"));
+        Assert.Equal(1, Stats.levelBeatenCount);
     }
 
     [Fact]
