@@ -95,7 +95,7 @@ public class Enemy : MonoBehaviour
     /// </summary>
     protected Vector2 GetDirToPlayer()
     {
-        return (Vector2)(PlayerFSM.instance.transform.position - transform.position).normalized;
+        return (PlayerFSM.instance.transform.position - transform.position).normalized;
     }
 
     protected virtual void OnCollisionEnter2D(Collision2D collision)

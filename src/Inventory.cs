@@ -18,7 +18,6 @@ public class Inventory : MonoBehaviour
             return;
         }
         InventoryInstance = this;
-        InventoryInstance = this;
         DontDestroyOnLoad(gameObject); //We want to keep the information about the player's stats between scenes
     }
     private void Start()
