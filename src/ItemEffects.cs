@@ -20,8 +20,8 @@ public class ItemEffects : MonoBehaviour
                     StatsManager.instance.playerDamage += 1;
                     break;
                 case ENUMSContainer.ItemsName.Pods:
-                    // Only heals below 3 HP, so healing never goes past 3.
-                    if (StatsManager.instance.playerHP < 3) { 
+                    // Only heals below max HP, so healing never goes past it.
+                    if (StatsManager.instance.playerHP < StatsManager.instance.playerMaxHP) { 
                     StatsManager.instance.playerHP += 1;
                     Debug.Log("Heal");
                         }

@@ -77,7 +77,7 @@ public class Virus : Enemy
         }
         // Resets the colour to white, since the stepwise colour changes may not land there
         // exactly.
-        spriteRenderer.color = new Color(1, 1, 1, 1);
+        spriteRenderer.color = Color.white;
 
     }
 }
