@@ -51,14 +51,14 @@ public class LevelManager : MonoBehaviour
     {
         // Layouts and enemySpawnPointsLayouts are matched by index, so both lists must be the same
         // length and in the same order.
-        int num = Random.Range(0, Layouts.Count);
+        int layoutIndex = Random.Range(0, Layouts.Count);
         if (currentLayout != null)
         {
             currentLayout.SetActive(false);
         }
-        Layouts[num].SetActive(true);
-        currentLayout = Layouts[num];
-        SpawnEnemies(num);
+        Layouts[layoutIndex].SetActive(true);
+        currentLayout = Layouts[layoutIndex];
+        SpawnEnemies(layoutIndex);
         return currentLayout;
     }
 
@@ -74,9 +74,9 @@ public class LevelManager : MonoBehaviour
         // counted, so this count is the number of deaths needed to win.
         spawnedEnemyCount += enemySpawnPoints.Count;
 
-        foreach (GameObject en in enemySpawnPoints)
+        foreach (GameObject spawnPoint in enemySpawnPoints)
         {
-            GameObject newEnemy = en.GetComponent<EnemySpawnPoint>().SpawnEnemy(); // spawns one random enemy at this spawn point
+            GameObject newEnemy = spawnPoint.GetComponent<EnemySpawnPoint>().SpawnEnemy(); // spawns one random enemy at this spawn point
             spawnedEnemies.Add(newEnemy); // add it to our list
         }
     }

@@ -64,7 +64,7 @@ public class Virus : Enemy
             }
             else
             {
-              float temp = progress - 0.5f;
+              float fadeBackProgress = progress - 0.5f;
               if (!shot)
                 {
                     // shot stops the frames after the halfway mark from firing again.
@@ -72,7 +72,7 @@ public class Virus : Enemy
                     AudioHelper.PlaySourcePitched(shootSRC, 0.9f, 1.2f);
                     Instantiate(projectile, attackPoint.transform.position, Quaternion.identity); // to instantiate projectile
                 }
-                spriteRenderer.color = new Color(1, spriteRenderer.color.g + temp *2, spriteRenderer.color.b + temp* 2, 1);
+                spriteRenderer.color = new Color(1, spriteRenderer.color.g + fadeBackProgress *2, spriteRenderer.color.b + fadeBackProgress* 2, 1);
             }
         }
         // Resets the colour to white, since the stepwise colour changes may not land there
